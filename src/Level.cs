@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Debug = UnityEngine.Debug;
 using Input = UnityEngine.Input;
+using MiratraUtils;
 
 /// <summary>
 /// Runs one level: builds it from a LevelConfig, turns hold/release input into hook grab/release,

@@ -34,6 +34,7 @@ internal class LevelEditor : MonoBehaviour
     [SerializeField] private TextMeshProUGUI SnapLabel;
     [SerializeField] private GridRenderer GridRenderer;
     [SerializeField] private List<GameObject> CreatablePrefabs;
+    [SerializeField] private com.lorsaro.theme.VisualThemeData Theme;
     // Private variables
 
     private PlayfabLevelLoader _remoteConnection;
@@ -54,6 +55,8 @@ internal class LevelEditor : MonoBehaviour
     private IZoomer _zoomer;
     private ILevelNavigator _levelNavigator;
     private bool _isDuplicateActive;
+
+    private const float DUPLICATE_OFFSET = 1f;
 
     private void OnValidate()
     {
@@ -101,8 +104,17 @@ internal class LevelEditor : MonoBehaviour
         // Open remote connection
         _storage = new UnityStorage();
         _remoteConnection = new PlayfabLevelLoader();
-        // The connect result is ignored; saving relies on this connection being ready by then.
-        _remoteConnection.Connect(result => { });
+        // Once connected, the levels fill the dropdown and the stored step's level is loaded; saving
+        // relies on this connection being ready by then.
+        _remoteConnection.Connect(result => _remoteConnection.GetLevels((levels, physicsConfig) =>
+        {
+            _levels = levels.LevelList.Levels.Select((level, step) => levels.GetLevelConfig(step)).ToList();
+            _physicsConfig = physicsConfig;
+            Level.ApplyTheme(Theme);
+            LevelSelectDropdown.Setup(levels.LevelList, _storage);
+            LevelSelectDropdown.OnLevelSelected += step => HandleLevelSelected(_levels[step]);
+            LoadSelectedLevel();
+        }));
     }
 
     public void HandleRemoveElementClicked()
@@ -364,19 +376,21 @@ internal class LevelEditor : MonoBehaviour
         if (_isDuplicateActive)
         {
             // Duplicate mode is one-shot, just like delete mode, and is switched off by this call.
-            // Duplication itself only logs the id.
             HandleDuplicateTapped();
             
             // Hook
             if (element.GetComponent<Hook>() != null)
             {
                 Debug.Log("Duplicate hook " + element.GetComponent<Hook>().Id);
+                var position = element.transform.position;
+                AddInteraction(Level.CreateHook(_activeLevel.AddNewHookConfig(position.x + DUPLICATE_OFFSET, position.y)).gameObject);
             }
 
             // Platform
             if (element.GetComponent<DrawableElementContainer>() != null)
             {
                 Debug.Log("Duplicate drawable element " + element.GetComponent<DrawableElementContainer>().Id);
+                DuplicateDrawable(element.GetComponent<DrawableElementContainer>());
             }
         }
         else if (_isDeleteActive)
@@ -437,6 +451,50 @@ internal class LevelEditor : MonoBehaviour
                 Destroy(element.gameObject);
             }
         }
+    }
+
+    /// <summary>
+    /// The copy sits beside the original and joins the level config and the level's lists like a
+    /// newly built drawable, so saving keeps it.
+    /// </summary>
+    private void DuplicateDrawable(DrawableElementContainer container)
+    {
+        var first = container.Elements[0];
+        var configs = first is TerrainElement ? _activeLevel.Terrain
+            : first is ObstacleElement ? _activeLevel.Obstacle
+            : first is JumperElement ? _activeLevel.Jumper
+            : _activeLevel.Killer;
+        var original = configs.First(x => x.Id == container.Id);
+        var elements = original.Elements
+            .Select(x => new DrawableBlockElementConfig { Id = x.Id, Length = x.Length, Rotation = x.Rotation })
+            .ToList();
+        var position = container.transform.position;
+        var x0 = position.x + DUPLICATE_OFFSET;
+
+        DrawableElementContainer copy;
+        if (first is TerrainElement)
+        {
+            copy = Level.TerrainBuilder.CreateFromConfig(_activeLevel.AddNewTerrainConfig(elements, x0, position.y));
+            Level.Terrains.Add(copy);
+        }
+        else if (first is ObstacleElement)
+        {
+            copy = Level.ObstacleBuilder.CreateFromConfig(_activeLevel.AddNewObstacleConfig(elements, x0, position.y));
+            Level.Obstacles.Add(copy);
+        }
+        else if (first is JumperElement)
+        {
+            copy = Level.JumperBuilder.CreateFromConfig(_activeLevel.AddNewJumperConfig(elements, x0, position.y));
+            Level.Jumpers.Add(copy);
+        }
+        else
+        {
+            copy = Level.KillerBuilder.CreateFromConfig(_activeLevel.AddNewKillerConfig(elements, x0, position.y));
+            Level.Killers.Add(copy);
+        }
+
+        Level.AllDrawables.Add(copy);
+        AddInteraction(copy.gameObject);
     }
 
     private void HandleNewLevelSelected()

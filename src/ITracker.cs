@@ -1,0 +1,6 @@
+public interface ITracker
+{
+    void TrackLevelFinished(int levelStep);
+    void TrackInterstitialsShown();
+    void TrackInterstitialsClicked();
+}

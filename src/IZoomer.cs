@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IZoomer
+{
+    void Setup(Camera camera, PressableButton zoomIn, PressableButton zoomOut);
+    void ResetZoom();
+}
