@@ -29,8 +29,12 @@ static class Play
 
     public static float Y(string name) => float.Parse(Get(name).Trim('(', ')').Split(", ")[1]);
 
-    /// <summary>The input of example/level1.txt, which finishes level 1.</summary>
-    public static string[] FinishLevel1() => File.ReadAllLines(Repo("example/level1.txt"));
+    /// <summary>
+    /// The input of example/level1.txt, which finishes level 1; a level started by a command needs
+    /// 31 frames of fall where the program's start needs 40.
+    /// </summary>
+    public static string[] FinishLevel1(bool startedByCommand = false) =>
+        File.ReadAllLines(Repo("example/level1.txt")).Select(l => startedByCommand && l == "wait 40" ? "wait 31" : l).ToArray();
 
     public static string Repo(string path)
     {
