@@ -9,7 +9,7 @@ using static Host;
 
 public static class EditorScene
 {
-    internal static LevelEditor Editor;
+    public static MonoBehaviour Editor;
 
     public static void Build()
     {
