@@ -14,7 +14,6 @@ namespace Ferr
     public class Ferr2DT_Path
     {
         private readonly List<Vector2> _points = new List<Vector2>();
-        private readonly List<PointType> _types = new List<PointType>();
 
         public Ferr2DT_Path(params Vector2[] points)
         {
@@ -23,7 +22,6 @@ namespace Ferr
                 foreach (var point in points)
                 {
                     _points.Add(point);
-                    _types.Add(PointType.Auto);
                 }
             }
         }
@@ -48,12 +46,6 @@ namespace Ferr
         public void Insert(int index, Vector2 point, PointType type)
         {
             _points.Insert(index, point);
-            _types.Insert(index, type);
-        }
-
-        public PointType GetPointType(int i)
-        {
-            return _types[i];
         }
     }
 

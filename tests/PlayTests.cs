@@ -33,14 +33,29 @@ public class PlayTests
 
         Play.Run("press", "wait 2");
         Assert.Equal("0", Play.Get("hook"));
+        var rope = Host.Level.Hooks[0].GetComponent<SpringJoint2D>();
+        var length = rope.distance;
+        Play.Run("wait 20");
+        Assert.Equal(length - 0.5f, rope.distance, 3);
         Assert.EndsWith("hook-active", Host.Level.Hooks[0].GetComponent<SpriteRenderer>().sprite.name);
         Assert.Single(VectorLine.Lines);
 
-        Play.Run("wait 43", "release", "wait 10");
+        Play.Run("wait 23", "release", "wait 10");
         Assert.Equal("-", Play.Get("hook"));
         Assert.Empty(VectorLine.Lines);
         Assert.True(float.Parse(Play.Get("camera")) > 3);
         Assert.True(float.Parse(Play.Get("fill")) > 0.2f);
+    }
+
+    [Fact]
+    public void RopeAnglesPutTheAvatarBelowAt180AndToTheRightAt270()
+    {
+        var calculator = new MiratraUtils.AngleCalculator();
+        Assert.Equal(180f, calculator.CalculateAngleBetween(Vector3.zero, new Vector3(0, -2, 0)), 3);
+        Assert.Equal(270f, calculator.CalculateAngleBetween(Vector3.zero, new Vector3(2, 0, 0)), 3);
+        Assert.Equal(90f, calculator.CalculateAngleBetween(Vector3.zero, new Vector3(-2, 0, 0)), 3);
+        Assert.Equal(0f, calculator.CalculateAngleBetween(new Vector3(1, 1, 0), new Vector3(1, 3, 0)), 3);
+        Assert.True(new Vector3(-1, 2, 0) == calculator.RotatePointAroundPivot(new Vector3(0, 3, 0), new Vector3(0, 2, 0), new Vector3(0, 0, 90)));
     }
 
     [Fact]
