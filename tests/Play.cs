@@ -46,7 +46,7 @@ static class Play
         return Path.Combine(dir.FullName, path);
     }
 
-    public static string TempFile() => Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    public static string TempFile() => Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "game-tests")).FullName, Guid.NewGuid().ToString("N"));
 
     /// <summary>A PlayFab title folder holding a copy of the bundled levels.</summary>
     public static string PlayFabCopy()
