@@ -78,13 +78,15 @@ public class AppFlowTests
         Assert.True(Engine.FindAll<CheatView>().Single().gameObject.activeSelf);
     }
 
-    [Fact]
-    public void ProductionHidesTheCheatMenuAndTheDevelopmentLabel()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void CheatMenuAndDevelopmentLabelShowOnlyInDevelopmentBuilds(bool development)
     {
-        Play.Start("game");
+        Play.Start("game", dev: development, playfab: Play.PlayFabCopy());
         Play.Run("wait 30");
-        Assert.False(Engine.FindAll<CheatView>().Single().gameObject.activeSelf);
-        Assert.False(Host.Get<TMPro.TextMeshProUGUI>(Engine.FindAll<LoadingView>().Single(), "DevelopmentLabel").gameObject.activeSelf);
+        Assert.Equal(development, Engine.FindAll<CheatView>().Single().gameObject.activeSelf);
+        Assert.Equal(development, Host.Get<TMPro.TextMeshProUGUI>(Engine.FindAll<LoadingView>().Single(), "DevelopmentLabel").gameObject.activeSelf);
     }
 
     [Fact]
