@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
 using Firebase.Extensions;
 using Firebase.RemoteConfig;
 using UnityEngine;
@@ -11,8 +9,6 @@ using UnityEngine;
 /// </summary>
 public class FirebaseLevelLoader : LevelGateway
 {
-    private const string LEVEL_PREFIX = "Level_";
-    private const string PHYSICS_KEY = "Physics";
     private const string INTERSTITIAL_COOLDOWN_KEY = "InterstitialCooldown";
 
     private readonly OfflineLevelLoader _offlineLevelLoader;
@@ -55,16 +51,6 @@ public class FirebaseLevelLoader : LevelGateway
         }
 
         var remoteConfig = FirebaseRemoteConfig.DefaultInstance;
-        var levels = remoteConfig.GetKeysByPrefix(LEVEL_PREFIX)
-                                 .Select(key => int.Parse(key.Substring(LEVEL_PREFIX.Length)))
-                                 .OrderBy(level => level)
-                                 .ToList();
-        var retriever = new LevelConfigRetriever(new LevelList { Levels = levels });
-        foreach (var level in levels)
-        {
-            retriever.SetLevelConfig(JsonUtility.FromJson<LevelConfig>(remoteConfig.GetValue(LEVEL_PREFIX + level).StringValue));
-        }
-
-        onLoaded(retriever, JsonUtility.FromJson<PhysicsConfig>(remoteConfig.GetValue(PHYSICS_KEY).StringValue));
+        RemoteLevelData.Read(remoteConfig.GetKeysByPrefix(RemoteLevelData.LEVEL_PREFIX), key => remoteConfig.GetValue(key).StringValue, onLoaded);
     }
 }

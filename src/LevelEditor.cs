@@ -460,39 +460,37 @@ internal class LevelEditor : MonoBehaviour
     private void DuplicateDrawable(DrawableElementContainer container)
     {
         var first = container.Elements[0];
-        var configs = first is TerrainElement ? _activeLevel.Terrain
-            : first is ObstacleElement ? _activeLevel.Obstacle
-            : first is JumperElement ? _activeLevel.Jumper
-            : _activeLevel.Killer;
-        var original = configs.First(x => x.Id == container.Id);
-        var elements = original.Elements
-            .Select(x => new DrawableBlockElementConfig { Id = x.Id, Length = x.Length, Rotation = x.Rotation })
-            .ToList();
-        var position = container.transform.position;
-        var x0 = position.x + DUPLICATE_OFFSET;
-
-        DrawableElementContainer copy;
         if (first is TerrainElement)
         {
-            copy = Level.TerrainBuilder.CreateFromConfig(_activeLevel.AddNewTerrainConfig(elements, x0, position.y));
-            Level.Terrains.Add(copy);
+            DuplicateDrawable(container, _activeLevel.Terrain, _activeLevel.AddNewTerrainConfig, Level.TerrainBuilder, Level.Terrains);
         }
         else if (first is ObstacleElement)
         {
-            copy = Level.ObstacleBuilder.CreateFromConfig(_activeLevel.AddNewObstacleConfig(elements, x0, position.y));
-            Level.Obstacles.Add(copy);
+            DuplicateDrawable(container, _activeLevel.Obstacle, _activeLevel.AddNewObstacleConfig, Level.ObstacleBuilder, Level.Obstacles);
         }
         else if (first is JumperElement)
         {
-            copy = Level.JumperBuilder.CreateFromConfig(_activeLevel.AddNewJumperConfig(elements, x0, position.y));
-            Level.Jumpers.Add(copy);
+            DuplicateDrawable(container, _activeLevel.Jumper, _activeLevel.AddNewJumperConfig, Level.JumperBuilder, Level.Jumpers);
         }
         else
         {
-            copy = Level.KillerBuilder.CreateFromConfig(_activeLevel.AddNewKillerConfig(elements, x0, position.y));
-            Level.Killers.Add(copy);
+            DuplicateDrawable(container, _activeLevel.Killer, _activeLevel.AddNewKillerConfig, Level.KillerBuilder, Level.Killers);
         }
+    }
 
+    private void DuplicateDrawable(
+        DrawableElementContainer container,
+        List<DrawableConfig> configs,
+        System.Func<List<DrawableBlockElementConfig>, float, float, DrawableConfig> addNewConfig,
+        AbstractDrawableBuilder builder,
+        List<DrawableElementContainer> levelDrawables)
+    {
+        var elements = configs.First(x => x.Id == container.Id).Elements
+            .Select(x => new DrawableBlockElementConfig { Id = x.Id, Length = x.Length, Rotation = x.Rotation })
+            .ToList();
+        var position = container.transform.position;
+        var copy = builder.CreateFromConfig(addNewConfig(elements, position.x + DUPLICATE_OFFSET, position.y));
+        levelDrawables.Add(copy);
         Level.AllDrawables.Add(copy);
         AddInteraction(copy.gameObject);
     }

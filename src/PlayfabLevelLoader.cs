@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using PlayFab;
 using PlayFab.AdminModels;
 using PlayFab.ClientModels;
@@ -11,8 +10,6 @@ using UnityEngine;
 /// </summary>
 public class PlayfabLevelLoader : LevelGateway
 {
-    private const string LEVEL_PREFIX = "Level_";
-    private const string PHYSICS_KEY = "Physics";
     private const string CUSTOM_ID = "LevelEditor";
 
     public void Connect(Action<bool> onConnected)
@@ -26,7 +23,7 @@ public class PlayfabLevelLoader : LevelGateway
     }
 
     /// <summary>
-    /// Logs in first when needed; the level list is the numbers of the Level_N entries, ascending.
+    /// Logs in first when needed.
     /// </summary>
     public void GetLevels(Action<LevelConfigRetriever, PhysicsConfig> onLoaded)
     {
@@ -44,24 +41,13 @@ public class PlayfabLevelLoader : LevelGateway
 
         PlayFabClientAPI.GetTitleData(new GetTitleDataRequest(), result =>
         {
-            var levels = result.Data.Keys
-                               .Where(key => key.StartsWith(LEVEL_PREFIX))
-                               .Select(key => int.Parse(key.Substring(LEVEL_PREFIX.Length)))
-                               .OrderBy(level => level)
-                               .ToList();
-            var retriever = new LevelConfigRetriever(new LevelList { Levels = levels });
-            foreach (var level in levels)
-            {
-                retriever.SetLevelConfig(JsonUtility.FromJson<LevelConfig>(result.Data[LEVEL_PREFIX + level]));
-            }
-
-            onLoaded(retriever, JsonUtility.FromJson<PhysicsConfig>(result.Data[PHYSICS_KEY]));
+            RemoteLevelData.Read(result.Data.Keys, key => result.Data[key], onLoaded);
         }, error => Debug.LogError("SWING STAR > PlayFab title data failed: " + error.GenerateErrorReport()));
     }
 
     public void SaveLevel(LevelConfig levelConfig, Action<bool> onSaved)
     {
-        var request = new SetTitleDataRequest { Key = LEVEL_PREFIX + levelConfig.Id, Value = JsonUtility.ToJson(levelConfig) };
+        var request = new SetTitleDataRequest { Key = RemoteLevelData.LEVEL_PREFIX + levelConfig.Id, Value = JsonUtility.ToJson(levelConfig) };
         PlayFabAdminAPI.SetTitleData(request, result => onSaved(true), error =>
         {
             Debug.LogError("SWING STAR > Saving the level failed: " + error.GenerateErrorReport());
