@@ -261,7 +261,8 @@ namespace UnityEngine
 
         private static void BeginDefer() => _deferDepth++;
 
-        private static void EndDefer()
+        /// <summary>OnEnables held back while a scene or a clone was built run now, every field set.</summary>
+        internal static void EndDefer()
         {
             if (--_deferDepth > 0)
             {
@@ -276,12 +277,6 @@ namespace UnityEngine
                     Send(behaviour, "OnEnable", null);
                 }
             }
-        }
-
-        /// <summary>Activation of an instantiated clone: its OnEnables run once every field is copied.</summary>
-        internal static void Activate(GameObject clone)
-        {
-            EndDefer();
         }
 
         internal static GameObject Clone(GameObject source, Transform parent, Dictionary<object, object> map)

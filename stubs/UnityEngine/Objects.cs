@@ -53,7 +53,7 @@ namespace UnityEngine
             var clone = Engine.Clone(sourceRoot, null, map);
             Engine.CopyFields(map);
             clone.name = sourceRoot.name + "(Clone)";
-            Engine.Activate(clone);
+            Engine.EndDefer();
             return (T)map[original];
         }
 
