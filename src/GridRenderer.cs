@@ -33,9 +33,7 @@ public class GridRenderer : MonoBehaviour
         // A cell is one tenth of one sixteenth of the safe-area width, so every tenth line is
         // drawn dark and marks a major cell.
         var cellSize = Screen.safeArea.size.x / 16 / 10;
-        // Horizontal lines run from 1 to 119 and vertical lines from 1 to 120, covering 120 cells
-        // in each direction.
-        for (var x = 1; x < 120; x++) {
+        for (var x = 1; x < 121; x++) {
             var  color = x % 10 == 0 ? darkColor : lightColor;
             
             var line = VectorLine.SetLine(color, new Vector2(0, cellSize * x), new Vector2(cellSize * 120, cellSize * x));

@@ -261,9 +261,7 @@ public class ZENTETRAStickmanAvatarRenderer : AvatarRenderer
 					ActiveSprite = _active.Frames[_currentSequenceIndex];
 					_currentSequenceIndex++;
 
-					// Wraps one frame before the end, so the last frame of a sequence is never
-					// shown and a one-frame sequence shows its frame once and repeats it.
-					if(_currentSequenceIndex >= _active.Frames.Count - 1)
+					if(_currentSequenceIndex >= _active.Frames.Count)
 					{
 						_currentSequenceIndex = 0;
 

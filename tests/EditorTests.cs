@@ -71,12 +71,22 @@ public class EditorTests
         Play.Run("hold zoom-out", "wait 10", "let zoom-out", "click grid");
         Assert.Equal("6.00", Play.Get("size"));
         Assert.Equal("on", Play.Get("grid"));
-        Assert.Equal("239", Play.Get("lines"));
+        Assert.Equal("240", Play.Get("lines"));
 
         Play.Run("click reset-view", "click grid");
         Assert.Equal("5.00", Play.Get("size"));
         Assert.Equal("0.00", Play.Get("camera"));
         Assert.Equal("0", Play.Get("lines"));
+    }
+
+    [Fact]
+    public void AThrowingClickIsLoggedAndTheNextCommandRuns()
+    {
+        Play.Start("editor");
+        var log = Play.Run("wait 3", "click hook", "state");
+        Assert.Contains("Error: NullReferenceException", log);
+        Assert.Equal(1, Engine.ExceptionCount);
+        Assert.Equal("0/0", Play.Get("hooks"));
     }
 
     [Fact]

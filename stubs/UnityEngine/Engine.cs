@@ -529,7 +529,7 @@ namespace UnityEngine
         }
 
         /// <summary>As Unity, an exception in a script is logged and the frame goes on.</summary>
-        private static void Guard(Action action)
+        public static void Guard(Action action)
         {
             try
             {
