@@ -79,6 +79,7 @@ public static class GameScene
             return "state scene=game step=" + storage.CurrentLevelStep
                 + " level=" + (config == null ? "-" : config.Id.ToString())
                 + " avatar=" + F(avatar.transform.position) + " velocity=" + F(avatar.Body.velocity)
+                + " sprite=" + avatar.GetComponentInChildren<SpriteRenderer>().sprite?.name
                 + " hook=" + (hook == null ? "-" : hook.Id.ToString())
                 + " hud=" + Get<TextMeshProUGUI>(hud, "CurrentLevel").text + "/" + Get<TextMeshProUGUI>(hud, "NextLevel").text
                 + " fill=" + F(full.fillAmount)

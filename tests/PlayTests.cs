@@ -52,8 +52,7 @@ public class PlayTests
     {
         Play.Start("game");
         Play.Run("wait 70");
-        var sprite = Host.Get<Avatar>(Host.Level, "Avatar").GetComponentInChildren<SpriteRenderer>();
-        var frames = Enumerable.Range(0, 8).Select(_ => { Play.Run("wait 1"); return sprite.sprite.name; }).ToList();
+        var frames = Enumerable.Range(0, 8).Select(_ => { Play.Run("wait 1"); return Play.Get("sprite"); }).ToList();
         Assert.Equal(new[] { "roll0", "roll1", "roll2", "roll3" }, frames.Select(f => f.Split('-').Last()).Distinct().OrderBy(f => f));
     }
 
