@@ -660,8 +660,12 @@ public class Level : MonoBehaviour, IStatReporter
         ConnectToBestHook();
         // If no hook was found, Angle is -1, which is also the value used for "not connected".
         Avatar.SetInitialAngle(Angle);
-        // Gravity switches between hooked and flying strengths on every grab and release.
-        Physics2D.gravity = new Vector2(0, _physicsConfig.GravityHook);
+        // Gravity switches between hooked and flying strengths on every grab and release; without
+        // a hook the avatar keeps flying.
+        if (_connectedHook != null)
+        {
+            Physics2D.gravity = new Vector2(0, _physicsConfig.GravityHook);
+        }
     }
 
     private void ReleaseHook()

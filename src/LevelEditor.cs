@@ -164,13 +164,11 @@ internal class LevelEditor : MonoBehaviour
         }
             
         var built = builder.Build(_activeLevel);
-        // When nothing is built, the builder stays active even though the create flag is already
-        // off.
+        builder.SetActive(false);
         if (built == null)
             return;
             
         AddInteraction(built.gameObject);
-        builder.SetActive(false);
     }
 
     /// <summary>
@@ -240,10 +238,11 @@ internal class LevelEditor : MonoBehaviour
 
         SaveLabel.text = "SAVING...";
         SaveButton.interactable = false;
-        // The button is re-enabled whether or not the save succeeded.
+        // The button is re-enabled whether or not the save succeeded, so a failed save can be
+        // tried again.
         _remoteConnection.SaveLevel(_activeLevel, isSaved =>
         {
-            SaveLabel.text = "Save Level";
+            SaveLabel.text = isSaved ? "Save Level" : "SAVE FAILED";
             SaveButton.interactable = true;
         });
     }

@@ -38,6 +38,7 @@ public class ZENTETRAStickmanAvatarRenderer : AvatarRenderer
 	private float _previousVelocityY;
 	private int _currentSequenceIndex;
 	private AnimationSequence _active;
+	private bool _isTransitionPlaying;
 
 	public bool ForcePause { private get; set; }
 
@@ -157,7 +158,8 @@ public class ZENTETRAStickmanAvatarRenderer : AvatarRenderer
 			return;
 		}
 
-		// _previousAngle starts at 0, so this only seeds it if a negative value is ever stored.
+		// Free fly stores -1, so the first frame of each swing seeds it and no direction change
+		// is carried over from the last swing.
 		if(_previousAngle < 0)
 		{
 			_previousAngle = currentAngle;
@@ -195,6 +197,7 @@ public class ZENTETRAStickmanAvatarRenderer : AvatarRenderer
 	public override void UpdateFreeFly(float velocityX, float velocityY)
 	{
 		_minAngle = -1;
+		_previousAngle = -1;
 
 		if(_isGameFinished)
 		{
@@ -249,11 +252,13 @@ public class ZENTETRAStickmanAvatarRenderer : AvatarRenderer
 		{
 			if(!ForcePause)
 			{
-				// A newly queued sequence interrupts the current one at once.
-				if(_animationSequences.Count > 0)
+				// A newly queued sequence interrupts the current one at once, unless that one is a
+				// transition still playing through to the sequence queued behind it.
+				if(_animationSequences.Count > 0 && (_active == null || !_isTransitionPlaying))
 				{
 					_active = _animationSequences.Dequeue();
 					_currentSequenceIndex = 0;
+					_isTransitionPlaying = _animationSequences.Count > 0;
 				}
 
 				if(_active != null)
@@ -269,6 +274,7 @@ public class ZENTETRAStickmanAvatarRenderer : AvatarRenderer
 						if(_animationSequences.Count > 0)
 						{
 							_active = _animationSequences.Dequeue();
+							_isTransitionPlaying = false;
 						}
 					}
 				}

@@ -3,6 +3,7 @@ using UnityEngine;
 public class Zoomer : MonoBehaviour, IZoomer
 {
     private const float DEFAULT_ORTOGRAPHIC_SIZE = 5f;
+    private const float MIN_ORTOGRAPHIC_SIZE = 1f;
     private Camera _camera;
     private bool _isZooming;
     private PressableButton _zoomOut;
@@ -22,9 +23,8 @@ public class Zoomer : MonoBehaviour, IZoomer
     {
         if (_zoomDirection == 1 || _zoomDirection == -1)
         {
-            // Zooming in makes the size smaller, by 0.2 each frame. There is no lower limit, so
-            // the size can reach zero or below.
-            _camera.orthographicSize += -1f * _zoomDirection * 0.2f;  
+            // Zooming in makes the size smaller, by 0.2 each frame, down to MIN_ORTOGRAPHIC_SIZE.
+            _camera.orthographicSize = Mathf.Max(MIN_ORTOGRAPHIC_SIZE, _camera.orthographicSize - _zoomDirection * 0.2f);
         }
     }
 

@@ -77,6 +77,9 @@ public class EditorTests
         Assert.Equal("5.00", Play.Get("size"));
         Assert.Equal("0.00", Play.Get("camera"));
         Assert.Equal("0", Play.Get("lines"));
+
+        Play.Run("hold zoom-in", "wait 60", "let zoom-in");
+        Assert.True(float.Parse(Play.Get("size")) > 0);
     }
 
     [Fact]

@@ -54,6 +54,23 @@ public class PlayTests
         Play.Run("wait 70");
         var frames = Enumerable.Range(0, 8).Select(_ => { Play.Run("wait 1"); return Play.Get("sprite"); }).ToList();
         Assert.Equal(new[] { "roll0", "roll1", "roll2", "roll3" }, frames.Select(f => f.Split('-').Last()).Distinct().OrderBy(f => f));
+
+        Play.Run("press", "wait 45", "release");
+        frames = Enumerable.Range(0, 6).Select(_ => { Play.Run("wait 1"); return Play.Get("sprite"); }).ToList();
+        Assert.Equal(4, frames.Count(f => f.Contains("-to-air")));
+    }
+
+    [Fact]
+    public void PressingWithNoHookInSightKeepsFlyingGravity()
+    {
+        var levels = Play.Repo("src/StreamingAssets/Levels/");
+        var config = Play.TempFile();
+        System.IO.File.WriteAllText(config, "{\"Physics\": " + System.IO.File.ReadAllText(levels + "Physics.json") + ", \"Level_1\": "
+            + System.Text.RegularExpressions.Regex.Replace(System.IO.File.ReadAllText(levels + "Level_1.json"), @"""Hooks"": \[[^\]]*\]", "\"Hooks\": []") + "}");
+        Play.Start("game", firebase: config);
+        Play.Run("wait 40", "press", "wait 2", "release", "wait 1");
+        Assert.Equal("-", Play.Get("hook"));
+        Assert.Equal(-9.81f, Physics2D.gravity.y, 3);
     }
 
     [Fact]
