@@ -42,6 +42,7 @@ public class Level : MonoBehaviour, IStatReporter
     public JumperBuilder JumperBuilder;
 
     private bool _isGameOver;
+    private Coroutine _delayedRestart;
 
     private Hook _connectedHook;
     private Vector3 _initialCameraPosition;
@@ -415,6 +416,11 @@ public class Level : MonoBehaviour, IStatReporter
     public void RestartLevel(bool shouldDispatch)
     {
         HudUpdater.SetThemesAndSkinsVisibility(true);
+        // A restart ends a killer's pending restart, which would otherwise restart the level again.
+        if (_delayedRestart != null)
+        {
+            StopCoroutine(_delayedRestart);
+        }
         _isGameOver = false;
         _isFinishLinePassed = false;
         ResetWorldPhysics();
@@ -601,9 +607,9 @@ public class Level : MonoBehaviour, IStatReporter
 
     private void HandleOutOfGame()
     {
-        // Falling out after finishing is part of the finish sequence and must not restart the
-        // level.
-        if (_isFinishLinePassed)
+        // Falling out after finishing is part of the finish sequence, and after a killer hit its
+        // delayed restart is pending: neither must restart the level.
+        if (_isFinishLinePassed || _isGameOver)
         {
             return;
         }
@@ -623,7 +629,7 @@ public class Level : MonoBehaviour, IStatReporter
         _isFinishLinePassed = false;
         OnGameOver.Invoke();
         Avatar.SetGameOver();
-        StartCoroutine(RestartDelayed(1.0f));
+        _delayedRestart = StartCoroutine(RestartDelayed(1.0f));
     }
 
     private IEnumerator RestartDelayed(float wait)

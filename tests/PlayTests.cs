@@ -133,6 +133,19 @@ public class PlayTests
         Assert.Equal(frozen, Play.Get("avatar"));
         Play.Run("wait 30");
         Assert.True(Play.Y("avatar") > 0);
+
+        // Hit again; the fall-out trigger of the same step comes after it, then the restart button.
+        var restarts = 0;
+        Host.Level.OnLevelRestarted += c => restarts++;
+        Play.Run("wait 60");
+        frozen = Play.Get("avatar");
+        var avatar = Host.Get<Avatar>(Host.Level, "Avatar");
+        Engine.SendMessage(Host.Get<OutOfGame>(Host.Level, "OutOfGame").gameObject, "OnTriggerEnter2D", avatar.GetComponent<Collider2D>());
+        Play.Run("wait 10");
+        Assert.Equal(frozen, Play.Get("avatar"));
+        Assert.Equal(0, restarts);
+        Play.Run("click restart", "wait 55");
+        Assert.Equal(1, restarts);
     }
 
     [Fact]
