@@ -198,8 +198,8 @@ public abstract class AbstractDrawableBuilder : MonoBehaviour, ITerrainBuildHelp
     }
 
     private void AddBlocker(string blockerName, Vector3 localPosition, Transform targetParent) {
-        var left = new GameObject(blockerName);
-        var boxCollider2D = left.AddComponent<BoxCollider2D>();
+        var blocker = new GameObject(blockerName);
+        var boxCollider2D = blocker.AddComponent<BoxCollider2D>();
         boxCollider2D.size = new Vector2(.15f, 9.5f);
         boxCollider2D.offset = new Vector2(0, -5f);
         boxCollider2D.transform.SetParent(targetParent);

@@ -5,7 +5,7 @@ using UnityEngine;
 public class DrawableConfigUpdater : IConfigUpdater {
     private readonly Level _level;
 
-    private const float MAGIC_NUMBER = 5.638f;
+    private const float FULL_BLOCK_WIDTH = 5.638f;
     
     public DrawableConfigUpdater(Level level) {
         _level = level;
@@ -43,7 +43,7 @@ public class DrawableConfigUpdater : IConfigUpdater {
                 // world units is converted back through the fixed divisor.
                 var size = element.GetComponent<SpriteRenderer>().size.x;
 
-                drawableBlockElementConfig.Length = 100 * size / MAGIC_NUMBER ;
+                drawableBlockElementConfig.Length = 100 * size / FULL_BLOCK_WIDTH ;
                 // Euler z comes back in the 0 to 360 range, so a drawn angle of -30 is saved as
                 // 330.
                 drawableBlockElementConfig.Rotation = element.transform.rotation.eulerAngles.z;

@@ -20,7 +20,7 @@ public class HUDView : MonoBehaviour, HUDUpdater
     [SerializeField]
     private Button ThemesAndSkins;
 
-    private float _themesAndSkinsButton;
+    private float _themesAndSkinsShownX;
 
     #region  Unity Methods
 
@@ -32,7 +32,7 @@ public class HUDView : MonoBehaviour, HUDUpdater
     {
         // Captures the shown x position once; hiding slides the button right by its own width from
         // here.
-        _themesAndSkinsButton = ThemesAndSkins.transform.localPosition.x;
+        _themesAndSkinsShownX = ThemesAndSkins.transform.localPosition.x;
     }
     #endregion
 
@@ -56,8 +56,8 @@ public class HUDView : MonoBehaviour, HUDUpdater
         // Interactable flips at once while the slide takes half a second.
         ThemesAndSkins.transform.DOLocalMoveX(
             value
-            ? _themesAndSkinsButton
-            : _themesAndSkinsButton + (ThemesAndSkins.transform as RectTransform).sizeDelta.x,
+            ? _themesAndSkinsShownX
+            : _themesAndSkinsShownX + (ThemesAndSkins.transform as RectTransform).sizeDelta.x,
             .5f
         );
     }

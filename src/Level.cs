@@ -958,7 +958,7 @@ public class LevelCameraman
     public LevelCameraman(
         Camera camera,
         Avatar avatar,
-        SpriteRenderer Background,
+        SpriteRenderer background,
         List<ParallaxView> parallaxViews
     )
     {
@@ -966,7 +966,7 @@ public class LevelCameraman
         // is visible.
         _hasNotch = ((float) Screen.width / (float) Screen.height) < 0.5f;
         _defaultCameraSize = _hasNotch ? 6f : 5f;
-        _background = Background;
+        _background = background;
         _parallaxViews = parallaxViews;
         _camera = camera;
         _avatar = avatar;

@@ -30,15 +30,15 @@ public class RopeRenderer : MonoBehaviour {
         // Turns the avatar's rope offset toward the hook so the rope leaves the avatar on the side
         // facing the hook.
         var angle = MathHelper.CalculateAngleBetween(_hook.transform.position, _avatar.transform.position);
-        var angle2 = -1f * (180 - angle);
-        var euler = new Vector3(0, 0, angle2);
+        var offsetAngle = -1f * (180 - angle);
+        var euler = new Vector3(0, 0, offsetAngle);
 
-        var temp = MathHelper.RotatePointAroundPivot(_avatar.transform.position + _avatar.AvatarRenderer.RopeOffset,
-                                                     _avatar.transform.position,
-                                                     euler);
+        var ropeStart = MathHelper.RotatePointAroundPivot(_avatar.transform.position + _avatar.AvatarRenderer.RopeOffset,
+                                                          _avatar.transform.position,
+                                                          euler);
 
         // Overwriting the two points each frame keeps the line following both ends.
-        _line.points3[0] = temp;
+        _line.points3[0] = ropeStart;
         _line.points3[1] = _hook.transform.position;
         
         _line.lineWidth = ropeWidth;
