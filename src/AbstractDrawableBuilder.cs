@@ -93,8 +93,7 @@ public abstract class AbstractDrawableBuilder : MonoBehaviour, ITerrainBuildHelp
             }
         }
 
-        var result = RotatePointAroundPivot(worldPoint, Vertices[Vertices.Count - 1], new Vector3(0, 0, snapAngle - angle));
-        return result;
+        return RotatePointAroundPivot(worldPoint, Vertices[Vertices.Count - 1], new Vector3(0, 0, snapAngle - angle));
     }
     
     public Vector3 RotatePointAroundPivot(Vector3 point, Vector3 pivot, Vector3 angles) {

@@ -250,8 +250,7 @@ public class Level : MonoBehaviour, IStatReporter
         UpdateHookVisuals();
 
         // Input is level-based: any held key or touch means "grab", and no input means "release".
-        var isAnyKeyPressed = Input.anyKey;
-        if (isAnyKeyPressed)
+        if (Input.anyKey)
         {
             // A grab happens only once per press. _untapRequired forces a full release after a
             // restart or an obstacle hit before the next grab is allowed, and presses over UI
@@ -281,8 +280,7 @@ public class Level : MonoBehaviour, IStatReporter
     private bool IsPointerOverUIObject()
     {
         // On device with no active touch there is nothing to test, so it counts as not over UI.
-        var isInhibited = !Application.isEditor && Input.touches.Length == 0;
-        if (isInhibited)
+        if (!Application.isEditor && Input.touches.Length == 0)
         {
             return false;
         }
@@ -848,7 +846,6 @@ public class Level : MonoBehaviour, IStatReporter
     {
         // Each frame keeps 93% of horizontal speed and damps upward speed to 95%, until the avatar
         // drops below 0.2 horizontally. Then there is a 2 second hold before OnLevelFinished.
-        var previousVelocityX = 9999f;
         while (Avatar.Body.velocity.x > 0.2f)
         {
             var velocity = Avatar.Body.velocity;
@@ -964,7 +961,7 @@ public class LevelCameraman
     {
         // Screens narrower than 1:2 get a larger default orthographic size, so more of the level
         // is visible.
-        _hasNotch = ((float) Screen.width / (float) Screen.height) < 0.5f;
+        _hasNotch = ((float) Screen.width / Screen.height) < 0.5f;
         _defaultCameraSize = _hasNotch ? 6f : 5f;
         _background = background;
         _parallaxViews = parallaxViews;

@@ -223,8 +223,7 @@ internal class LevelEditor : MonoBehaviour
     {
         // Each call adds a new component, so calling this twice on one object gives it two
         // tappable components.
-        var interactble = go.AddComponent<InteractableLevelElement>();
-        AddInteractionListener(interactble);
+        AddInteractionListener(go.AddComponent<InteractableLevelElement>());
     }
 
     public void HandleSaveTapped()

@@ -52,9 +52,7 @@ public class LevelSelectDropdown : TMP_Dropdown
         var scrollbar = gameObject.GetComponentInChildren<Scrollbar>();
         // Scrolls the opened list near the current item; value 5 of 20 levels gives 0.75, top
         // being 1.
-        var scrollValue = 1f - (this.value / (float)_levelList.Levels.Count);
-
-        scrollbar.value = scrollValue;
+        scrollbar.value = 1f - (this.value / (float)_levelList.Levels.Count);
 
     }
 
@@ -102,12 +100,11 @@ public class LevelSelectDropdown : TMP_Dropdown
     /// </summary>
     private void SelectLevelId(int targetLevelId)
     {
-        var id = targetLevelId;
         var index = 0;
         var levels = _levelList.Levels;
         foreach (var level in levels)
         {
-            if (level == id)
+            if (level == targetLevelId)
             {
                 break;
             }

@@ -61,7 +61,7 @@ public class UnityRunner : MonoBehaviour
         AdManager.Tracker = tracker;
 
         // The cooldown is stored in a static field, so it applies to every AdManager.
-        global::AdManager.interstitialCooldown = _storage.InterstitialCooldown;
+        AdManager.interstitialCooldown = _storage.InterstitialCooldown;
 
         var marketMediator = new UnityMarketMediator(MarketView, _storage);
 
